@@ -52,7 +52,7 @@ public class Bomb : MonoBehaviour
 
     public void InitializeScenario()
     {
-        var randomIndex = 2;
+        var randomIndex = Random.Range(0, 3);
         // Kept in a field because the all-red rule text in StartDisarm shows it as a 1-based
         // number, so index 2 is shown as "wire number 3".
         randomWire = Random.Range(0, Wires.Length);
@@ -226,7 +226,6 @@ public class Bomb : MonoBehaviour
         // Joints are destroyed first, so bodies held by FixedJoints fly apart instead of staying
         // attached.
         var joints = FindObjectsOfType<FixedJoint>();
-        float power = 500;
         for (int i = 0; i < joints.Length; i++)
         {
             Destroy(joints[i]);
@@ -236,7 +235,7 @@ public class Bomb : MonoBehaviour
         {
             // The explosion is centred on the world origin with radius 10, and bodies outside that
             // radius get no force.
-            item.AddExplosionForce(power, Vector3.zero, 10);
+            item.AddExplosionForce(ExplosionForce, Vector3.zero, 10);
         }
     }
 
