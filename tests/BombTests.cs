@@ -64,6 +64,7 @@ public class BombTests : SceneTest
         Frames(22 * 60);
         Assert.Equal("00:00", bomb.TimerText.text);
         Assert.Equal("NOOOOOO", bomb.InstructionText.text);
+        Assert.All(bomb.Wires, w => Assert.False(w.WireCollision.enabled));
 
         bomb.InstructionText.text = "";
         typeof(Bomb).GetMethods().Single(m => m.GetCustomAttribute<ButtonAttribute>()?.Text == "Explode").Invoke(bomb, null);
