@@ -110,4 +110,10 @@ public class BombTests : SceneTest
         }
         Assert.Equal(3, scenarios.Count);
     }
+
+    static void Cut(Wire wire)
+    {
+        MouseOver(wire.transform.position);
+        Click();
+    }
 }

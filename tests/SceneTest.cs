@@ -147,10 +147,4 @@ public abstract class SceneTest
         }).ToArray();
         return bomb;
     }
-
-    protected static void Cut(Wire wire)
-    {
-        MouseOver(wire.transform.position);
-        Click();
-    }
 }
