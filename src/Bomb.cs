@@ -217,6 +217,8 @@ public class Bomb : MonoBehaviour
     {
         InstructionText.text = "NOOOOOO";
         Disarming = false;
+        // The countdown ends here, so reaching 0:00 later can't blast the bodies a second time.
+        StopAllCoroutines();
 
         for (int i = 0; i < Wires.Length; i++)
         {

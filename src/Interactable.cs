@@ -75,7 +75,7 @@ public class Interactable : MonoBehaviour
         if (OutlineControl != null)
         {
             OutlineControl.enabled = true;
-            OutlineControl.OutlineColor = new Color(255, 187, 000);
+            OutlineControl.OutlineColor = new Color(1f, 187f / 255f, 0f);
         }
     }
 

@@ -296,6 +296,7 @@ public class InteractionSystem : MonoBehaviour
         if (!Input.GetMouseButton(0))
         {
             DragControls.StopDraggingObject();
+            HoveredInteractable.UnHover();
             HoveredInteractable = null;
 
             SetState(InteractionSystemStateEnum.Inspecting);

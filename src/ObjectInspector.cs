@@ -33,6 +33,14 @@ public class ObjectInspector : MonoBehaviour
 
     public void InspectObject(Interactable inspectable)
     {
+        // A tween back that is still running is finished at once, so the previous object is back in
+        // place, physics and zone before the next one is taken.
+        if (_zoomCoroutine != null)
+        {
+            StopCoroutine(_zoomCoroutine);
+            StartCoroutine(BringObjectToView(_savedLocation, _savedOrientation, 0, true));
+        }
+
         Activated = true;
         _savedLocation = inspectable.transform.position;
         _savedOrientation = inspectable.transform.rotation;
@@ -80,7 +88,8 @@ public class ObjectInspector : MonoBehaviour
 
     public void OnTweenFinish()
     {
-        if (_savedSnapZone != null)
+        // Only the tween back puts the object into its zone again; the tween into view leaves it out.
+        if (_savedSnapZone != null && !Activated)
         {
             _objectToInspect.SnapObjectToSnapZone(_savedSnapZone);
             _savedSnapZone = null;

@@ -144,6 +144,13 @@ namespace UnityEngine
         }
 
         public void StopCoroutine(Coroutine routine) => routine.stopped = true;
+
+        public void StopAllCoroutines()
+        {
+            foreach (var coroutine in Coroutine.running)
+                if (coroutine.owner == this)
+                    coroutine.stopped = true;
+        }
     }
 
     public sealed class Coroutine

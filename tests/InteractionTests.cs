@@ -172,6 +172,37 @@ public class InteractionTests : SceneTest
         Assert.True(vase.ObjectCollider.enabled);
     }
 
+    [Fact]
+    public void A_snapped_object_stays_in_view_and_goes_back_to_its_zone_even_when_another_is_inspected_at_once()
+    {
+        var vase = AddInteractable("Vase", new Vector3(0, 1, 0), withBody: false);
+        vase.Inspectable = true;
+        var shelf = AddZone("Vase", Vector3.zero);
+        vase.SnappedZone = shelf;
+        var cup = AddInteractable("Cup", new Vector3(3, 0, 0));
+        cup.Inspectable = true;
+        MouseOver(Vector3.zero);
+        Frames();
+
+        Click();
+        Click();
+        Frames(20);
+        AssertNear(Inspector.InspectableLocation.position, vase.transform.position);
+        Assert.Null(shelf.SnappedInteractable);
+
+        // The cup is double-clicked while the vase is still on its way back.
+        Click(1);
+        MouseOver(cup.transform.position);
+        Click();
+        Click();
+        Frames(20);
+        AssertNear(Vector3.zero, vase.transform.position);
+        Assert.Same(vase, shelf.SnappedInteractable);
+        AssertNear(Inspector.InspectableLocation.position, cup.transform.position);
+        Assert.True(cup.ObjectRigidbody.isKinematic);
+        Assert.Null(cup.SnappedZone);
+    }
+
     [Theory]
     [InlineData(false, 10)]
     [InlineData(true, 0)]
