@@ -79,10 +79,10 @@ public class Bomb : MonoBehaviour
         {
             var isBlue = false;
             // One green wire is passed true, and each other wire is red or blue with equal odds.
-            var randomBlueWire = Random.Range(0, Wires.Length);
+            var randomGreenWire = Random.Range(0, Wires.Length);
             for (int i = 0; i < Wires.Length; i++)
             {
-                if(i == randomBlueWire)
+                if(i == randomGreenWire)
                 {
                     Wires[i].Initialize(Color.green, true);
                     continue;
@@ -102,8 +102,8 @@ public class Bomb : MonoBehaviour
             // so the blue condition shown to the player always holds.
             if(!isBlue)
             {
-                var randomExtraWire = randomBlueWire;
-                while(randomExtraWire == randomBlueWire)
+                var randomExtraWire = randomGreenWire;
+                while(randomExtraWire == randomGreenWire)
                 {
                     randomExtraWire = Random.Range(0, Wires.Length);
                 }
@@ -113,15 +113,15 @@ public class Bomb : MonoBehaviour
         else if(randomIndex == 2)
         {
             // The exclusive upper bound leaves out the last index, so the wire after the green one
-            // always exists; with 4 wires, safeWireIndex 1 makes wire 1 green, wire 2 red and
+            // always exists; with 4 wires, greenWireIndex 1 makes wire 1 green, wire 2 red and
             // passed true, and wires 0 and 3 red.
-            var safeWireIndex = Random.Range(0, Wires.Length - 1);
+            var greenWireIndex = Random.Range(0, Wires.Length - 1);
             for(int i = 0; i < Wires.Length; i++)
             {
                 var active = false;
-                if (i == safeWireIndex + 1)
+                if (i == greenWireIndex + 1)
                     active = true;
-                if (i == safeWireIndex)
+                if (i == greenWireIndex)
                 {
                     Wires[i].Initialize(Color.green, false);
                     continue;
