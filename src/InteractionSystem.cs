@@ -197,7 +197,7 @@ public class InteractionSystem : MonoBehaviour
 
     public void HighlightSnapPoints(Interactable interactable)
     {
-        _shownTrapZones = new List<SnapTriggerZone>();
+        _shownSnapZones = new List<SnapTriggerZone>();
         SnapTriggerZone[] snapZones = FindObjectsOfType<SnapTriggerZone>();
         for (int i = 0; i < snapZones.Length; i++)
         {
@@ -205,19 +205,19 @@ public class InteractionSystem : MonoBehaviour
             if (snapZones[i].SnappedInteractable == null && snapZones[i].tag == interactable.SnapTagName)
             {
                 snapZones[i].ShowSnappable();
-                _shownTrapZones.Add(snapZones[i]);
+                _shownSnapZones.Add(snapZones[i]);
             }
         }
     }
 
-    private List<SnapTriggerZone> _shownTrapZones; 
+    private List<SnapTriggerZone> _shownSnapZones; 
     public void UnhighlightSnapPoints()
     {
-        for (int i = 0; i < _shownTrapZones.Count; i++)
+        for (int i = 0; i < _shownSnapZones.Count; i++)
         {
-            _shownTrapZones[i].HideSnappable();
+            _shownSnapZones[i].HideSnappable();
         }
-        _shownTrapZones = null;
+        _shownSnapZones = null;
     }
 
     public void UpdateInspecting()
