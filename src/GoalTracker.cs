@@ -57,13 +57,13 @@ public class GoalTracker : MonoBehaviour
     /// </summary>
     public int EvalLevelCusions()
     {
-        var JointedObjects = FindObjectsOfType<Interactable>();
+        var Interactables = FindObjectsOfType<Interactable>();
         var JointCount = 0;
-        for (int i = 0; i < JointedObjects.Length; i++)
+        for (int i = 0; i < Interactables.Length; i++)
         {
-            if(JointedObjects[i].GoalNeedsConnected)
+            if(Interactables[i].GoalNeedsConnected)
             {
-                if(JointedObjects[i].ActiveJoint != null)
+                if(Interactables[i].ActiveJoint != null)
                 {
                     JointCount++;
                 }
@@ -80,16 +80,16 @@ public class GoalTracker : MonoBehaviour
     /// </summary>
     public int EvalLevelThrow()
     {
-        var JointedObjects = FindObjectsOfType<Interactable>();
+        var Interactables = FindObjectsOfType<Interactable>();
         var MoveCount = 0;
         var FinalDist = 0f;
-        for (int i = 0; i < JointedObjects.Length; i++)
+        for (int i = 0; i < Interactables.Length; i++)
         {
-            if (JointedObjects[i].GoalNeedsFixed)
+            if (Interactables[i].GoalNeedsFixed)
             {
-                if (JointedObjects[i].Fixed)
+                if (Interactables[i].Fixed)
                 {
-                    FinalDist += JointedObjects[i].transform.position.magnitude;
+                    FinalDist += Interactables[i].transform.position.magnitude;
                     MoveCount +=1;
                 }
             }
@@ -114,22 +114,22 @@ public class GoalTracker : MonoBehaviour
     /// </summary>
     public int EvalLevelTears()
     {
-        var JointedObjects = FindObjectsOfType<Interactable>();
-        var MoveCount = 0;
+        var Interactables = FindObjectsOfType<Interactable>();
+        var TearCount = 0;
         var FixCount = 0;
-        for (int i = 0; i < JointedObjects.Length; i++)
+        for (int i = 0; i < Interactables.Length; i++)
         {
-            if (JointedObjects[i].GoalNeedsFixed)
+            if (Interactables[i].GoalNeedsFixed)
             {
-                MoveCount++;
-                if (JointedObjects[i].Fixed)
+                TearCount++;
+                if (Interactables[i].Fixed)
                 {
                     FixCount+=1;
                 }
             }
         }
 
-        var Fixratio = (float)FixCount / (float)MoveCount;
+        var Fixratio = (float)FixCount / TearCount;
 
         if (Fixratio == 1)
             return 3;
@@ -148,8 +148,8 @@ public class GoalTracker : MonoBehaviour
     {
         // Only the single Interactable returned by FindObjectOfType is checked; if it was touched
         // the level rates 0, otherwise 3.
-        var JointedObjects = FindObjectOfType<Interactable>();
-        if (JointedObjects.Touched)
+        var Cactus = FindObjectOfType<Interactable>();
+        if (Cactus.Touched)
             return 0;
 
         return 3;
